@@ -4,10 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using STM.Data;
-using STM.Sql;
-using STM.Data.Xml;
-using STM.ClientServer;
-using STM.UserControl;
 
 using RoundTableLogic;
 using STM.Objects;
@@ -165,7 +161,7 @@ namespace ChatControl
 				
 				// Clicking in the box, or scrolling anywhere except straight to the bottom, clears
 				// SkipFocusEvents. A WM_VSCROLL whose wParam is SB_ENDSCROLL sets it again.
-				// Nothing shown reads the flag.
+				// AppendText keeps the end in view only while the flag is set.
 				if (m.Msg == WM_LBUTTONDOWN || (m.Msg == WM_VSCROLL && m.WParam != SB_BOTTOM))
 				{
 					SkipFocusEvents  = false;
@@ -596,6 +592,7 @@ namespace ChatControl
 			this.outputBox.Location = new System.Drawing.Point(128, 24);
 			this.outputBox.Name = "outputBox";
 			this.outputBox.ReadOnly = true;
+			this.outputBox.ContextMenuStrip = this.m_copyMenu;
 			this.outputBox.Size = new System.Drawing.Size(221, 147);
 			this.outputBox.TabIndex = 10;
 			this.outputBox.Text = "";
@@ -1368,8 +1365,7 @@ namespace ChatControl
 
 		private void copyToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			// The menu item is labelled Copy, but it pastes the clipboard into the input box.
-			inputBox.Paste();
+			outputBox.Copy();
 		}
 	}
 }
