@@ -33,7 +33,6 @@ namespace ButtonControl
 	{
 		private Image[] m_images = null;
 		private readonly ToolTip m_tooltip = new ToolTip();
-		private string m_tooltipText = "";
 
 		/// <summary>
 		/// Raised on each click.
@@ -63,12 +62,8 @@ namespace ButtonControl
 		/// </summary>
 		public string Tooltip
 		{
-			get { return m_tooltipText; }
-			set
-			{
-				m_tooltipText = value;
-				m_tooltip.SetToolTip(this, value);
-			}
+			get { return m_tooltip.GetToolTip(this); }
+			set { m_tooltip.SetToolTip(this, value); }
 		}
 
 		/// <summary>

@@ -226,10 +226,10 @@ namespace ChatControl.Tests
 		[Fact]
 		public void RoundTableDrawsTheMicIconsAndTheLedWhileMyMicIsOn()
 		{
-			m_chat.SetCommand(ChatCommandType.SetMicIcon, Icon(Color.Red));
-			m_chat.SetCommand(ChatCommandType.SetMuteMicIcon, Icon(Color.Blue));
-			m_chat.SetCommand(ChatCommandType.SetRequestMicIcon, Icon(Color.Lime));
-			m_chat.SetCommand(ChatCommandType.SetLED_ON_Icon, Icon(Color.Yellow));
+			m_chat.SetCommand(ChatCommandType.SetMicIcon, SolidIcon(Color.Red));
+			m_chat.SetCommand(ChatCommandType.SetMuteMicIcon, SolidIcon(Color.Blue));
+			m_chat.SetCommand(ChatCommandType.SetRequestMicIcon, SolidIcon(Color.Lime));
+			m_chat.SetCommand(ChatCommandType.SetLED_ON_Icon, SolidIcon(Color.Yellow));
 			JoinConference(Roles.Participant, ChatMode.RoundTable);
 			ListBox participants = Child<ListBox>("participantsBox");
 			Assert.Equal(Color.Red.ToArgb(), IconColor(participants, m_speaker));
@@ -249,14 +249,14 @@ namespace ChatControl.Tests
 			Assert.Equal(Color.Yellow.ToArgb(), chat.GetPixel(led.X + 48, led.Y + 8).ToArgb());
 		}
 
-		private static Icon Icon(Color color)
+		private static Icon SolidIcon(Color color)
 		{
 			Bitmap bitmap = new Bitmap(16, 16);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				graphics.Clear(color);
 			}
-			return System.Drawing.Icon.FromHandle(bitmap.GetHicon());
+			return Icon.FromHandle(bitmap.GetHicon());
 		}
 
 		private static int IconColor(ListBox list, Participant participant)
