@@ -366,7 +366,7 @@ namespace ChatControl
 
 			drawString = GetParticipantName(participant);
 
-			e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.White), 
+			e.Graphics.FillRectangle(Brushes.White, 
 					drawingAreaRectangle);
 
 			FontStyle fs = FontStyle.Regular;   
@@ -375,9 +375,13 @@ namespace ChatControl
 				fs = FontStyle.Bold;
 			}
 
-			e.Graphics.DrawString(drawString, new Font("Verdana", 8, fs),
-				new SolidBrush(System.Drawing.Color.Black), drawingAreaRectangle, 
+			using (Font font = new Font("Verdana", 8, fs))
+			{
+				e.Graphics.DrawString(drawString, font,
+					Brushes.Black, drawingAreaRectangle, 
 					drawFormat);
+			}
+			drawFormat.Dispose();
 			// Only the RequestMicOn and MicOn icons are drawn here. Unlike the chairman list, a
 			// muted participant gets no icon.
 			switch (participant.AudioMode)
@@ -428,7 +432,7 @@ namespace ChatControl
 				drawString = GetParticipantName(participant);
 			}
 
-			e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.White), 
+			e.Graphics.FillRectangle(Brushes.White, 
 				drawingAreaRectangle);
 
 			FontStyle fs = FontStyle.Regular;   
@@ -437,9 +441,13 @@ namespace ChatControl
 				fs = FontStyle.Bold;
 			}
 
-			e.Graphics.DrawString(drawString, new Font("Verdana", 8, fs),
-				new SolidBrush(System.Drawing.Color.Black), drawingAreaRectangle, 
-				drawFormat);
+			using (Font font = new Font("Verdana", 8, fs))
+			{
+				e.Graphics.DrawString(drawString, font,
+					Brushes.Black, drawingAreaRectangle, 
+					drawFormat);
+			}
+			drawFormat.Dispose();
 			switch (participant.AudioMode)
 			{
 				case AudioModes.RequestMicOn:
