@@ -652,7 +652,7 @@ namespace ChatControl
 			this.m_shareScreenButton.Enabled = true;
 			this.m_shareScreenButton.TabIndex = 15;
 			this.m_shareScreenButton.Tooltip = "";
-			this.m_shareScreenButton.EventButton += new ButtonControl.MyEventHandler(this.logo_button_EventButton);
+			this.m_shareScreenButton.EventButton += new ButtonControl.MyEventHandler(this.m_shareScreenButton_EventButton);
 			// 
 			// m_copyMenu
 			// 
@@ -686,7 +686,7 @@ namespace ChatControl
 			this.Controls.Add(this.roomsComboBox);
 			this.Name = "Chat";
 			this.Size = new System.Drawing.Size(359, 220);
-			this.Paint += new System.Windows.Forms.PaintEventHandler(this.ChatParticipantsBoxTextChanged);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.Chat_Paint);
 			this.m_copyMenu.ResumeLayout(false);
 			this.ResumeLayout(false);
 			this.PerformLayout();
@@ -1196,7 +1196,7 @@ namespace ChatControl
 		}
 		#endregion
 
-		private void ChatParticipantsBoxTextChanged(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void Chat_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			if (m_ChatMode != ChatMode.RoundTable)
 			{
@@ -1361,7 +1361,7 @@ namespace ChatControl
 			}
 		}
 
-        private void logo_button_EventButton(object sender, ButtonControl.MyEventArgs e)
+        private void m_shareScreenButton_EventButton(object sender, ButtonControl.MyEventArgs e)
         {
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                                 {
