@@ -15,7 +15,7 @@ namespace ChatControl
 				lock (m_lock)
 				{
 					AppendText(text);
-					if (scrollToEnd && SkipFocusEvents)
+					if (scrollToEnd && m_keepEndInView)
 					{
 						SelectionStart = TextLength;
 						ScrollToCaret();

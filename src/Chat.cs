@@ -145,7 +145,7 @@ namespace ChatControl
 			private readonly IntPtr SB_ENDSCROLL = new IntPtr(0x0008);
 			private readonly IntPtr SB_BOTTOM = new IntPtr(0x0007);
 
-			private bool SkipFocusEvents = true;
+			private bool m_keepEndInView = true;
 			private object m_lock = null;
 			public MyRTB()
 			{
@@ -160,16 +160,16 @@ namespace ChatControl
 				const int WM_LBUTTONDOWN = 0x0201;
 				
 				// Clicking in the box, or scrolling anywhere except straight to the bottom, clears
-				// SkipFocusEvents. A WM_VSCROLL whose wParam is SB_ENDSCROLL sets it again.
+				// m_keepEndInView. A WM_VSCROLL whose wParam is SB_ENDSCROLL sets it again.
 				// AppendText keeps the end in view only while the flag is set.
 				if (m.Msg == WM_LBUTTONDOWN || (m.Msg == WM_VSCROLL && m.WParam != SB_BOTTOM))
 				{
-					SkipFocusEvents  = false;
+					m_keepEndInView  = false;
 				}
 
 				if (m.Msg == WM_VSCROLL && m.WParam == SB_ENDSCROLL)
 				{
-					SkipFocusEvents  = true;
+					m_keepEndInView  = true;
 				}
 
 				// While the box is read-only, a WM_SETFOCUS is passed on to the base class as
