@@ -466,11 +466,9 @@ namespace ChatControl
 
 		private string GetParticipantName(Participant participant)
 		{
-			string drawString = null;
             // The name comes from the user's state list. participant.User must implement
             // IStateListOwner, or this cast throws.
-            drawString = (string)((IStateListOwner)participant.User).StateListInterface.GetProperty(STM.Data.Strings.D1014);
-			return drawString;
+            return (string)((IStateListOwner)participant.User).StateListInterface.GetProperty(STM.Data.Strings.D1014);
 		}
 
 		#region Windows Form Designer generated code
